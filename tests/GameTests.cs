@@ -162,9 +162,7 @@ public class GameTests {
 	{
 		Play("click Next", "click Next", "wait 1", "click Pause_btn");
 		Assert.Equal(levelStart, Run("click Restart_Pause"));
-		string menu = Run("wait 1", "click Pause_btn", "click Main_Pause");
-		Assert.StartsWith("[Main]", menu);
-		Assert.EndsWith("buttons: Next, More_btn", menu);
+		Assert.EndsWith("sounds: Music 1\n  buttons: Next, More_btn", Run("wait 1", "click Pause_btn", "click Main_Pause"));
 	}
 
 	[Fact]
@@ -217,9 +215,7 @@ public class GameTests {
 	{
 		Play("click Next", "click Next", "wait 1", "move Car 0 -10");
 		Assert.Equal(levelStart, Run("click RestartLevel"));
-		string menu = Run("wait 1", "move Car 0 10", "click NextLevel");
-		Assert.StartsWith("[Main]", menu);
-		Assert.EndsWith("buttons: Next, More_btn", menu);
+		Assert.EndsWith("sounds: Music 1\n  buttons: Next, More_btn", Run("wait 1", "move Car 0 10", "click NextLevel"));
 	}
 
 	[Fact]
