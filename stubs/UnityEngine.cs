@@ -232,7 +232,7 @@ public static class Engine {
 	public static void Frame() {
 		Time.now += Time.deltaTime;
 		foreach (var m in Behaviours().Where(m => m.state == 0)) { m.state = 1; m.Send("Awake"); }
-		foreach (var m in Behaviours().Where(m => m.state == 1)) { m.state = 2; m.Send("Start"); }
+		foreach (var m in Behaviours().Where(m => m.state == 1 && m.gameObject.activeInHierarchy)) { m.state = 2; m.Send("Start"); }
 		foreach (var m in Behaviours()) if (m.enabled && m.gameObject.activeInHierarchy) m.Send("Update");
 		foreach (var i in invokes.Where(i => i.at <= Time.now).ToList()) {
 			invokes.Remove(i);
