@@ -21,7 +21,7 @@ public class LevelManager : MonoBehaviour {
 
 	ButtonsManager buttonsManager; 
 	TimeManager timeManager;
-	TerrainDisplayer terrainDislplayer;
+	TerrainDisplayer terrainDisplayer;
 
 	Cookies cookies;
 
@@ -40,7 +40,7 @@ public class LevelManager : MonoBehaviour {
 		cookies.SaveGame();
 
 		
-		terrainDislplayer = GameObject.Find("Endless 2D Terrain").GetComponent<TerrainDisplayer>();
+		terrainDisplayer = GameObject.Find("Endless 2D Terrain").GetComponent<TerrainDisplayer>();
 
 		timeManager = gameObject.GetComponent<TimeManager>();
 
