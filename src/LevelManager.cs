@@ -124,11 +124,10 @@ public class LevelManager : MonoBehaviour {
 		interfataDeschisa = true;
 		interfata.SetActive(false);
 		carAutoAccelerate=false;
-		interfataDeschisa = true;
 		cookies.SaveGame();
         AdmobAd.Instance().ShowInterstitialAd();
 
-		GameObject lostScreen = Instantiate(Resources.Load("LostScreen")) as GameObject;
+		Instantiate(Resources.Load("LostScreen"));
 			coinsText = GameObject.Find("Score").GetComponent<TextMesh>();
 			coinsText.text = GeneralScript.totalCoinsForSpent.ToString() + " $";
 	}
