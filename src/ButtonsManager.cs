@@ -179,8 +179,7 @@ public class ButtonsManager : MonoBehaviour {
 		}
 		if(hit.collider.name == "More_btn")
 		{
-			string url="market://search?q=pub:Sample Publisher";
-			Application.OpenURL(url);
+			Application.OpenURL("market://search?q=pub:Sample Publisher");
 
 		}
 	}
